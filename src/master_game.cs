@@ -96,8 +96,9 @@ public class master_game : MonoBehaviour {
 		initFade.setClear (false);
 
 		playerController.reset ();
-		bullet_manager.reset ();
+		// Enemies go first: each removal may drop a health kit, which the bullet reset then clears.
 		spawner_manager.reset ();
+		bullet_manager.reset ();
 
 		HighscoreText.enabled = false;
 
