@@ -187,9 +187,6 @@ namespace UnityEngine {
 		/// </summary>
 		static void See(){
 			Camera camera = Camera.main;
-			if (camera == null) {
-				return;
-			}
 			Vector3 view = new Vector3 (camera.orthographicSize * 2 * Screen.width / Screen.height, camera.orthographicSize * 2, 0);
 			foreach (GameObject o in objects.ToList ()) {
 				foreach (MeshRenderer r in o.components.OfType<MeshRenderer> ()) {
@@ -249,8 +246,8 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get; private set; } = 1080;
-		public static int height { get; private set; } = 1920;
+		public static int width { get; private set; }
+		public static int height { get; private set; }
 
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate){
 			Screen.width = width;
@@ -259,7 +256,7 @@ namespace UnityEngine {
 	}
 
 	public enum DeviceType {
-		Unknown, Handheld, Console, Desktop
+		Handheld, Desktop
 	}
 
 	public static class SystemInfo {

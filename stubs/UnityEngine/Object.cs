@@ -180,7 +180,7 @@ namespace UnityEngine {
 		public float orthographicSize = 5;
 
 		public static Camera main {
-			get { return GameObject.FindGameObjectWithTag ("MainCamera")?.GetComponent<Camera> (); }
+			get { return GameObject.FindGameObjectWithTag ("MainCamera").GetComponent<Camera> (); }
 		}
 
 		/// <summary>
