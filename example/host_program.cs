@@ -113,7 +113,7 @@ public static class host_program {
 			"bullets " + GameObject.FindGameObjectsWithTag ("Bullet").Length);
 	}
 
-	static Text text(master_game game, int child){
+	public static Text text(master_game game, int child){
 		return game.transform.GetChild (child).GetComponent<Text> ();
 	}
 

@@ -100,7 +100,7 @@ public class test_jobs {
 		for (int stage = 1; stage <= 2; stage++) {
 			wave ();
 			Assert.InRange (frames, 600 * stage - 301, 600 * stage - 299);
-			Assert.Equal (" STAGE " + stage, host_scenes.game.transform.GetChild (5).GetComponent<UnityEngine.UI.Text> ().text);
+			Assert.Equal (" STAGE " + stage, host_program.text (host_scenes.game, 5).text);
 			Assert.Equal (stage, spawned);
 		}
 
@@ -257,12 +257,12 @@ public class test_jobs {
 		host.enter_game (100);
 		master_game.SCORE = 30;
 		host.run ("click pause");
-		Assert.False (host_scenes.game.transform.GetChild (4).GetComponent<UnityEngine.UI.Text> ().enabled);
+		Assert.False (host_program.text (host_scenes.game, 4).enabled);
 		Assert.Equal ("HighScore=100", File.ReadAllText (host.prefs).Trim ());
 
 		host.run ("click resume", "wait 1");
 		master_game.SCORE = 130;
-		Assert.True (host_scenes.game.transform.GetChild (4).GetComponent<UnityEngine.UI.Text> ().enabled);
+		Assert.True (host_program.text (host_scenes.game, 4).enabled);
 		host.run ("key Escape");
 		host_program.start (1080, 1920, false);
 		host.run ("wait 1");

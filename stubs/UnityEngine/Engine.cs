@@ -300,16 +300,19 @@ namespace UnityEngine {
 		static HashSet<(int, int)> ignored = new HashSet<(int, int)> ();
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore){
-			(int, int) pair = (Math.Min (layer1, layer2), Math.Max (layer1, layer2));
 			if (ignore) {
-				ignored.Add (pair);
+				ignored.Add (Pair (layer1, layer2));
 			} else {
-				ignored.Remove (pair);
+				ignored.Remove (Pair (layer1, layer2));
 			}
 		}
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2){
-			return ignored.Contains ((Math.Min (layer1, layer2), Math.Max (layer1, layer2)));
+			return ignored.Contains (Pair (layer1, layer2));
+		}
+
+		static (int, int) Pair(int layer1, int layer2){
+			return (Math.Min (layer1, layer2), Math.Max (layer1, layer2));
 		}
 	}
 }
