@@ -42,7 +42,7 @@ public class element_bullet : MonoBehaviour {
 
 
 	void action_Straight(){
-		transform.Translate (Vector3.up * thisData.moveSpeed * Time.deltaTime);
+		transform.Translate (Vector3.up * thisData.moveSpeed * 0.01f);
 	}
 
 	void action_Guided(){
@@ -62,7 +62,7 @@ public class element_bullet : MonoBehaviour {
 				return;
 			}
 
-			transform.Translate((TargetObject.transform.position - transform.position).normalized * thisData.moveSpeed * Time.deltaTime);
+			transform.Translate((TargetObject.transform.position - transform.position).normalized * thisData.moveSpeed * 0.01f);
 		}
 	}
 

@@ -111,7 +111,7 @@ public class element_enemy : MonoBehaviour {
 			dir = 1;
 		}
 
-		moveVector.x += dir*thisData.moveSpeed * Time.deltaTime;
+		moveVector.x += dir*thisData.moveSpeed * 0.01f;
 		moveVector.y = Mathf.Lerp(moveVector.y, YNode, 0.05f);
 		transform.position = moveVector;
 	}
@@ -124,8 +124,8 @@ public class element_enemy : MonoBehaviour {
 			dir = 1;
 		}
 
-		moveVector.x += dir * thisData.moveSpeed*0.5f * Time.deltaTime;
-		moveVector.y -= thisData.moveSpeed * Time.deltaTime;
+		moveVector.x += dir * thisData.moveSpeed*0.5f * 0.01f;
+		moveVector.y -= thisData.moveSpeed * 0.01f;
 		transform.position = moveVector;
 	}
 
@@ -166,7 +166,7 @@ public class element_enemy : MonoBehaviour {
 		// Here shootTime is reused as the spin angle, since Shield never shoots.
 		thisModelTransform.localRotation = Quaternion.Euler (0f, 0f, shootTime += thisData.moveSpeed/2);
 
-		moveVector.y -= thisData.moveSpeed * Time.deltaTime * dir;
+		moveVector.y -= thisData.moveSpeed * 0.01f * dir;
 		transform.position = moveVector;
 	}
 
@@ -194,7 +194,7 @@ public class element_enemy : MonoBehaviour {
 			dir = 1;
 		}
 
-		moveVector.x += dir*thisData.moveSpeed * Time.deltaTime;
+		moveVector.x += dir*thisData.moveSpeed * 0.01f;
 		moveVector.y = Mathf.Lerp(moveVector.y, YNode, 0.01f);
 		transform.position = moveVector;
 	}

@@ -172,7 +172,7 @@ public class master_game : MonoBehaviour {
 		spawner_manager = GetComponent<manager_spawner> ();
 		particleSys = particleTransform.GetComponent<ParticleSystem> ();
 
-		particleTransform.localScale = new Vector3 (Camera.main.ScreenToWorldPoint (new Vector3 (0, Screen.width, 0)).x, 1, 1);
+		particleTransform.localScale = new Vector3 (Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, 0, 0)).x, 1, 1);
 		particleTransform.position = new Vector3 (0, Camera.main.ScreenToWorldPoint (new Vector3 (0, Screen.height, 0)).y, 0);
 
 		initFade.setClear (true);

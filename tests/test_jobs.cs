@@ -156,6 +156,18 @@ public class test_jobs {
 		host.run ("wait 0.1");
 		Assert.Equal (at.x, guided.transform.position.x);
 		Assert.True (guided.transform.position.y > at.y);
+
+		guided.disable ();
+		// A slow device runs the same 0.01 s timer steps in fewer frames, at the same speed.
+		rush = host.spawn (EnemyPattern.Rush, 0, 3);
+		BulletData shot = master_game.playerController.custom_bullet [0];
+		master_game.bullet_manager.requestBullet (new Vector3 (-2, -4, 0), shot);
+		element_bullet straight = host.bullets ().Single (b => b.thisData.Equals (shot));
+		for (int i = 0; i < 10; i++) {
+			Engine.Step (0.05f);
+		}
+		Assert.Equal (2f, rush.transform.position.y, 0.05f);
+		Assert.Equal (1.1f, straight.transform.position.y, 0.05f);
 	}
 
 	[Fact]

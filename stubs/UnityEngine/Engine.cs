@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine, not the engine itself: the little runtime that steps the scripts
-// (frames, timers, Update, trigger contacts, visibility, scenes) and the input, screen, time and
+// (frames, timers, Update, trigger contacts, visibility, scenes) and the input, screen and
 // saved preferences that they read. Engine is this stand-in's own; the host drives it.
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ namespace UnityEngine {
 			public string method;
 			public long due;
 			public long rate;
-			public bool cancelled;
 		}
 
 		internal static List<GameObject> objects = new List<GameObject> ();
@@ -69,20 +68,21 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// One frame of Time.deltaTime: triggers, Update, timers, visibility, then a scene load.
+		/// One frame, 0.01 s unless a slower one is asked for: triggers, Update, timers, visibility,
+		/// then a scene load.
 		/// </summary>
-		public static void Step(){
-			now += 10;
+		public static void Step(float seconds = 0.01f){
+			now += Milliseconds (seconds);
 			Touch ();
 			foreach (GameObject o in objects.ToList ()) {
 				if (o.activeInHierarchy) {
 					Send (o, "Update");
 				}
 			}
-			foreach (Invocation i in invokes.Where (i => i.due <= now).OrderBy (i => i.due).ToList ()) {
-				if (i.cancelled) {
-					continue;
-				}
+			// Timers set from a timer wait for the next frame; a repeating one faster than the frame
+			// runs as many times as its rate fits in it.
+			HashSet<Invocation> before = invokes.ToHashSet ();
+			for (Invocation i; (i = invokes.Where (x => x.due <= now && before.Contains (x)).MinBy (x => x.due)) != null; ) {
 				if (i.rate < 0) {
 					Cancel (x => x == i);
 				} else {
@@ -130,11 +130,8 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void Cancel(Func<Invocation, bool> which){
-			foreach (Invocation i in invokes.Where (which)) {
-				i.cancelled = true;
-			}
-			invokes.RemoveAll (i => i.cancelled);
+		internal static void Cancel(Predicate<Invocation> which){
+			invokes.RemoveAll (which);
 		}
 
 		internal static long Milliseconds(float seconds){
@@ -197,12 +194,6 @@ namespace UnityEngine {
 					r.isVisible = visible;
 				}
 			}
-		}
-	}
-
-	public static class Time {
-		public static float deltaTime {
-			get { return 0.01f; }
 		}
 	}
 
