@@ -95,7 +95,7 @@ public static class host_program {
 		string shown = "scene " + scene + " | scale " + host_scenes.scaler.scaleFactor;
 		if (scene == 0) {
 			master_main menu = host_scenes.menu;
-			return shown + " | best " + menu.highscoreText.text + " | fade " + alpha (menu.fadeBlack) + " | help " + (menu.HelpPanel.activeSelf ? "on" : "off");
+			return shown + " | best " + menu.highscoreText.text + " | fade " + alpha (menu.fadeBlack).ToString ("0.00") + " | help " + (menu.HelpPanel.activeSelf ? "on" : "off");
 		}
 		master_game game = host_scenes.game;
 		Vector3 ship = master_game.playerController.transform.position;
@@ -106,7 +106,7 @@ public static class host_program {
 			"HP " + controller_player.HPSlider.value + "/" + controller_player.HPSlider.maxValue,
 			"high score " + (text (game, 4).enabled ? "on" : "off"),
 			"center " + game.CenterText.text,
-			"pause " + alpha (game.gameFade),
+			"pause " + alpha (game.gameFade).ToString ("0.00"),
 			"resume " + (game.resumeButton.activeInHierarchy ? "on" : "off"),
 			"ship " + ship.x.ToString ("0.00") + "," + ship.y.ToString ("0.00"),
 			string.Join (" ", Enum.GetValues<EnemyPattern> ().Select (p => p + " " + enemies.Count (e => e.GetComponent<element_enemy> ().thisData.Pattern == p))),
@@ -117,7 +117,7 @@ public static class host_program {
 		return game.transform.GetChild (child).GetComponent<Text> ();
 	}
 
-	static string alpha(staff_fade fade){
-		return fade.FadeTarget.GetComponent<CanvasGroup> ().alpha.ToString ("0.00");
+	public static float alpha(staff_fade fade){
+		return fade.FadeTarget.GetComponent<CanvasGroup> ().alpha;
 	}
 }

@@ -50,8 +50,4 @@ static class host {
 		master_game.spawner_manager.spawnEnemy (new Vector3 (x, y, 0), (int)pattern);
 		return enemies ().Last (e => e.thisData.Pattern == pattern);
 	}
-
-	public static float alpha(staff_fade fade){
-		return fade.FadeTarget.GetComponent<CanvasGroup> ().alpha;
-	}
 }

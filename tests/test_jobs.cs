@@ -13,10 +13,10 @@ public class test_jobs {
 	public void menu_fades_in_showing_the_best_score(){
 		host.begin (120);
 		host.run ("wait 0.4");
-		Assert.Equal (1f, host.alpha (host_scenes.menu.fadeBlack));
+		Assert.Equal (1f, host_program.alpha (host_scenes.menu.fadeBlack));
 
 		host.run ("wait 1.2");
-		Assert.Equal (0f, host.alpha (host_scenes.menu.fadeBlack));
+		Assert.Equal (0f, host_program.alpha (host_scenes.menu.fadeBlack));
 		Assert.Equal ("120", host_scenes.menu.highscoreText.text);
 	}
 
@@ -29,7 +29,7 @@ public class test_jobs {
 
 		string output = host.run ("click start", "wait 0.5", "click start");
 		Assert.Equal (0, Engine.scene);
-		Assert.InRange (host.alpha (host_scenes.menu.fadeBlack), 0.4f, 0.6f);
+		Assert.InRange (host_program.alpha (host_scenes.menu.fadeBlack), 0.4f, 0.6f);
 		output += host.run ("wait 1");
 		Assert.Single (Regex.Matches (output, "scene 1"));
 	}
@@ -38,10 +38,10 @@ public class test_jobs {
 	public void skip_ends_a_fade_either_way(){
 		host.begin ();
 		host.run ("wait 0.7", "click skip");
-		Assert.Equal (0f, host.alpha (host_scenes.menu.fadeBlack));
+		Assert.Equal (0f, host_program.alpha (host_scenes.menu.fadeBlack));
 
 		host.run ("click start", "wait 0.1", "click skip");
-		Assert.Equal (1f, host.alpha (host_scenes.menu.fadeBlack));
+		Assert.Equal (1f, host_program.alpha (host_scenes.menu.fadeBlack));
 		host.run ("wait 0.2");
 		Assert.Equal (1, Engine.scene);
 	}
@@ -221,7 +221,7 @@ public class test_jobs {
 			string frozen = state ();
 			host.run ("wait 7");
 			Assert.Equal (frozen, state ());
-			Assert.Equal (1f, host.alpha (host_scenes.game.gameFade));
+			Assert.Equal (1f, host_program.alpha (host_scenes.game.gameFade));
 			Assert.Equal (0f, host_scenes.game.particleTransform.GetComponent<ParticleSystem> ().playbackSpeed);
 
 			host.run ("click resume", "wait 0.9");

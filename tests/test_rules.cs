@@ -63,7 +63,7 @@ public class test_rules {
 	public void escape_is_ignored_while_play_waits_to_resume(){
 		host.enter_game ();
 		host.run ("click pause", "wait 1", "click resume", "wait 0.5", "key Escape", "wait 1");
-		Assert.Equal (0f, host.alpha (host_scenes.game.gameFade));
+		Assert.Equal (0f, host_program.alpha (host_scenes.game.gameFade));
 		Assert.Equal (1f, host_scenes.game.particleTransform.GetComponent<ParticleSystem> ().playbackSpeed);
 	}
 }
