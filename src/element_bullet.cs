@@ -17,13 +17,13 @@ public class element_bullet : MonoBehaviour {
 		transform.localScale = data.Size;
 		// Converts the single-bit LayerMask into a layer index, e.g. mask 256 gives 8; only the
 		// highest set bit counts.
-		gameObject.layer = desqrt ((int)data.layer);
+		gameObject.layer = mask_to_layer ((int)data.layer);
 		thisRenderer.material = data.mat;
 
 		start_move ();
 	}
 
-	int desqrt(int data){
+	int mask_to_layer(int data){
 		int re = 0;
 		while (data > 1) {
 			data /= 2;
