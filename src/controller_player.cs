@@ -36,7 +36,7 @@ public class controller_player : MonoBehaviour {
 		// Restores both max and current HP to 50, undoing any max HP added by stage bonuses.
 		HPSlider.init (50);
 
-		transform.position = Camera.main.ScreenToWorldPoint ((Vector2)(new Vector2(Screen.width/2, Screen.height*0.1f)));
+		transform.position = Camera.main.ScreenToWorldPoint (new Vector2(Screen.width/2, Screen.height*0.1f));
 		Dest = transform.position;
 	}
 
@@ -86,7 +86,7 @@ public class controller_player : MonoBehaviour {
 		// point.
 		if(onInput && Vector2.Distance(Dest, transform.position) >= DistOffset){
 			// Moves a fixed MoveSpeed per 0.01 s tick, not scaled by deltaTime.
-			transform.Translate ((Vector3)((Dest - (Vector2)transform.position).normalized * MoveSpeed));
+			transform.Translate ((Dest - (Vector2)transform.position).normalized * MoveSpeed);
 		}
 	}
 

@@ -17,7 +17,7 @@ public class element_bullet : MonoBehaviour {
 		transform.localScale = data.Size;
 		// Converts the single-bit LayerMask into a layer index, e.g. mask 256 gives 8; only the
 		// highest set bit counts.
-		gameObject.layer = mask_to_layer ((int)data.layer);
+		gameObject.layer = mask_to_layer (data.layer);
 		thisRenderer.material = data.mat;
 
 		start_move ();

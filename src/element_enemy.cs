@@ -27,7 +27,7 @@ public class element_enemy : MonoBehaviour {
 	float surviveTime{
 		set{
 			// Wraps at 100000 to keep float precision in the timers based on surviveTime.
-			if ((t = value) > (float)100000) {
+			if ((t = value) > 100000f) {
 				t = 0;
 			}
 		}

@@ -114,10 +114,10 @@ public class manager_spawner : MonoBehaviour {
 
 		for (int i = 0; i < 6; i++) {
 			// Height (i+4)/10 of the screen; integer division of Screen.height rounds it down.
-			MoveNode [i] = Camera.main.ScreenToWorldPoint ((Vector2)(new Vector2 (0, (i+4) * (Screen.height / 10))));
+			MoveNode [i] = Camera.main.ScreenToWorldPoint (new Vector2 (0, (i+4) * (Screen.height / 10)));
 		}
 
 		// 20 pixels above the top edge, so enemies enter from off-screen.
-		SpawnNode = Camera.main.ScreenToWorldPoint ((Vector2)(new Vector2 (0, Screen.height + 20)));
+		SpawnNode = Camera.main.ScreenToWorldPoint (new Vector2 (0, Screen.height + 20));
 	}
 }

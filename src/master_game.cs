@@ -157,11 +157,11 @@ public class master_game : MonoBehaviour {
 
 	void Awake(){
 		playerController = GameObject.FindGameObjectWithTag("Player").GetComponent<controller_player>();
-		MapMaxSize = Camera.main.ScreenToWorldPoint((Vector3)new Vector2(Screen.width, Screen.height));
-		MapMinSize = Camera.main.ScreenToWorldPoint((Vector3)Vector2.zero);
+		MapMaxSize = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
+		MapMinSize = Camera.main.ScreenToWorldPoint(Vector2.zero);
 		// The Low bounds form the inner 10%-90% play area used for clamping and bouncing.
-		MapMaxLowSize = Camera.main.ScreenToWorldPoint((Vector3)(new Vector2(Screen.width, Screen.height) * 0.9f));
-		MapMinLowSize = Camera.main.ScreenToWorldPoint((Vector3)(new Vector2(Screen.width, Screen.height) * 0.1f));
+		MapMaxLowSize = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height) * 0.9f);
+		MapMinLowSize = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height) * 0.1f);
 
 		// Depends on child order: children 3, 4 and 5 must be score, high score and stage text.
 		ScoreText = transform.GetChild (3).GetComponent<Text> ();
