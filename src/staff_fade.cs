@@ -60,6 +60,6 @@ public class staff_fade : MonoBehaviour {
 
 		targetGroup = FadeTarget.GetComponent<CanvasGroup> ();
 		// Starting state comes from the CanvasGroup's alpha.
-		isClear = targetGroup.alpha <= 0 ? true : false;
+		isClear = targetGroup.alpha <= 0;
 	}
 }
